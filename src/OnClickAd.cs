@@ -41,6 +41,7 @@ public class OnClickAd : MonoBehaviour, IPointerClickHandler {
 	#region IPointerClickHandler implementation
 	public void OnPointerClick (PointerEventData eventData)
 	{
+		OnClick();
 	}
 	#endregion
 

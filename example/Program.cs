@@ -1,0 +1,115 @@
+// The start: does the engine's part for the game and no more. It builds each scene's objects by build
+// index and wires their fields as the editor would, loads scene 0, then runs frames from the commands it
+// reads, one a line: press METHOD, key KEY, swipe DX DY, wait SECONDS, show.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GlobalInfo;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static void Main() => Run(Console.In);
+
+	public static void Run(TextReader input)
+	{
+		Engine.scenes[0] = () => new GameObject("splash").AddComponent<SplashBehaviour>();
+		Engine.scenes[1] = Menu;
+		// The menu loads 2 and Next and Replay load 3: both are the loading scene.
+		Engine.scenes[2] = Engine.scenes[3] = () => new GameObject("loading").AddComponent<LoadinBehaviour>();
+		Engine.quit = false;
+		Engine.Load(0);
+		string line;
+		while (!Engine.quit && (line = input.ReadLine()) != null)
+		{
+			var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			switch (words.FirstOrDefault())
+			{
+				case "press":
+					// A tap on a button: the public method on every active behaviour that has it, then a frame.
+					foreach (var behaviour in Engine.Live().ToList())
+					{
+						var method = behaviour.GetType().GetMethod(words[1]);
+						method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, new object[method.GetParameters().Length], null);
+					}
+					Engine.Frame();
+					break;
+				case "key":
+					Input.keysDown.Add(Enum.Parse<KeyCode>(words[1]));
+					Engine.Frame();
+					break;
+				case "swipe":
+					TouchController.swipeX = float.Parse(words[1]);
+					TouchController.swipeY = float.Parse(words[2]);
+					Engine.Frame();
+					TouchController.swipeX = TouchController.swipeY = 0;
+					break;
+				case "wait":
+					for (float t = Engine.step; t <= float.Parse(words[1]) + 1e-3f; t += Engine.step) Engine.Frame();
+					break;
+				case "show":
+					Show();
+					break;
+				case null:
+					break;
+				default:
+					Console.WriteLine("unknown command: " + line);
+					break;
+			}
+		}
+	}
+
+	static void Show()
+	{
+		var active = Engine.objects.Where(o => o.activeInHierarchy).ToList();
+		Console.WriteLine("in scene " + Engine.scene + ", time scale " + Time.timeScale);
+		Console.WriteLine("active: " + string.Join(", ", active.GroupBy(o => o.name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
+		foreach (var label in active.Select(o => o.GetComponent<UILabel>()).Where(l => l != null)) Console.WriteLine(label.name + ": " + label.text);
+		Console.WriteLine(string.Join(" ", typeof(MainGameInfo).GetFields().Select(f => f.Name + "=" + f.GetValue(null))));
+	}
+
+	static void Menu()
+	{
+		var menu = Wire(new GameObject("menu").AddComponent<MainMenuBehaviour>(), 0, "featurePanel", "mainCanvas", "briefObject", "briefSound");
+		menu.soundButton.gameObject.AddComponent<Image>();
+		var ads = new GameObject("ads");
+		ads.AddComponent<UnityAdsShowing>().UnityAds_id = "1234567";
+		var banner = ads.AddComponent<OnClickAd>();
+		banner.adCategory = AdCategory.Banner;
+		banner.adType = AdType.ShowBanner;
+		ads.AddComponent<OnClickAd>().adTriggerType = AdTriggerType.OnClick;
+	}
+
+	// Fills each empty public field of b as the editor would: a GameObject or a component on an object
+	// named after the field, under b's object (a GameObject hidden unless named in shown), or a clip or
+	// sprite; an array gets count of them.
+	static T Wire<T>(T b, int count = 1, params string[] shown) where T : MonoBehaviour
+	{
+		foreach (var field in typeof(T).GetFields().Where(f => f.GetValue(b) == null))
+		{
+			var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+			var items = Array.CreateInstance(type, field.FieldType.IsArray ? count : 1);
+			for (int i = 0; i < items.Length; i++) items.SetValue(Make(type, field.Name, b.transform, shown.Contains(field.Name)), i);
+			field.SetValue(b, field.FieldType.IsArray ? items : items.GetValue(0));
+		}
+		return b;
+	}
+
+	static object Make(Type type, string name, Transform parent, bool shown)
+	{
+		if (type == typeof(AudioClip) || type == typeof(Sprite))
+		{
+			var asset = (UnityEngine.Object)Activator.CreateInstance(type);
+			asset.name = name;
+			return asset;
+		}
+		if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return null;
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
+		go.SetActive(shown || type != typeof(GameObject));
+		return type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : go.AddComponent(type);
+	}
+}
