@@ -21,14 +21,19 @@ public abstract class Launch
 	}
 
 	/// <summary>Runs the start with these commands and returns what it printed.</summary>
-	protected static string Play(params string[] commands)
+	protected static string Play(params string[] commands) => Printed(() => Program.Run(new StringReader(string.Join("\n", commands))));
+
+	/// <summary>Goes on with these commands where the game is.</summary>
+	protected static string More(params string[] commands) => Printed(() => Program.Execute(new StringReader(string.Join("\n", commands))));
+
+	static string Printed(Action run)
 	{
 		var console = Console.Out;
 		var output = new StringWriter();
 		Console.SetOut(output);
 		try
 		{
-			Program.Run(new StringReader(string.Join("\n", commands)));
+			run();
 		}
 		finally
 		{
