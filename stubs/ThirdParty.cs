@@ -14,7 +14,7 @@ public class UISprite : Component
 	public float fillAmount = 1f;
 }
 
-public enum AdType { Interstitial, Video, ShowBanner, HideBanner }
+public enum AdType { Interstitial, ShowBanner, HideBanner }
 
 public enum AdTriggerType { OnEnable, OnClick }
 

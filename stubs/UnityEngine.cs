@@ -46,6 +46,7 @@ namespace UnityEngine
 			if (Engine.building) return;
 			Engine.Say((value ? "shown " : "hidden ") + name);
 			if (activeInHierarchy) Engine.Activate(this);
+			else Engine.StopInactive();
 		}
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -262,16 +263,17 @@ namespace UnityEngine
 				destroyAt.Remove(d);
 				(d.obj as GameObject)?.Kill();
 			}
+			StopInactive();
 			Input.EndFrame();
 			if (pending != null) Load(pending.Value);
 		}
 
-		// A coroutine stops for good once its object is inactive or destroyed.
 		static void Resume(Coroutine c)
 		{
-			if (!coroutines.Contains(c)) return;
-			if (c.owner.gameObject.activeInHierarchy) c.Step();
-			else coroutines.Remove(c);
+			if (coroutines.Contains(c)) c.Step();
 		}
+
+		// A coroutine stops for good once its object is deactivated or destroyed.
+		internal static void StopInactive() => coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
 	}
 }

@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
-		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public float magnitude => N.Length();
@@ -80,7 +79,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => From(a.N - b.N);
 		public static Vector3 operator *(Vector3 a, float d) => From(a.N * d);
 		public static Vector3 operator *(float d, Vector3 a) => From(a.N * d);
-		public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
 	}
 
 	public struct Quaternion

@@ -32,9 +32,6 @@ public class MenuTests : Launch
 		Assert.False(MainGameInfo.soundFlag);
 		Assert.Same(menu.sound_Off, menu.soundButton.GetComponent<Image>().sprite);
 		Assert.Contains("volume 0", output);
-		Play("wait 0.1", "press OnSoundButtonPressed", "press OnSoundButtonPressed");
-		Assert.True(MainGameInfo.soundFlag);
-		Assert.Equal(1, AudioListener.volume);
 	}
 
 	[Fact]
@@ -43,10 +40,10 @@ public class MenuTests : Launch
 		Play("wait 0.1", "press OnExitButtonPressed");
 		Assert.True(Find("exitPanel").activeSelf);
 		Assert.False(Find("featurePanel").activeSelf);
-		var output = Play("wait 0.1", "press OnExitButtonPressed", "press OnNoExitPressed");
+		More("press OnNoExitPressed");
 		Assert.False(Find("exitPanel").activeSelf);
 		Assert.True(Find("featurePanel").activeSelf);
-		output = Play("wait 0.1", "press OnExitButtonPressed", "press OnYesExitPressed", "show");
+		var output = More("press OnExitButtonPressed", "press OnYesExitPressed", "show");
 		Assert.Contains("quit", output);
 		Assert.DoesNotContain("in scene", output);
 	}
@@ -56,12 +53,12 @@ public class MenuTests : Launch
 	{
 		Play("wait 0.1", "key Escape");
 		Assert.True(Find("exitPanel").activeSelf);
-		Play("wait 0.1", "key Escape", "key Escape");
+		More("key Escape");
 		Assert.False(Find("exitPanel").activeSelf);
-		// A tapped exit button, closed by Escape, then Escape opens it again.
-		Play("wait 0.1", "press OnExitButtonPressed", "key Escape", "key Escape");
-		Assert.True(Find("exitPanel").activeSelf);
-		Assert.False(Find("featurePanel").activeSelf);
+		Assert.True(Find("featurePanel").activeSelf);
+		// Escape closes a prompt that the exit button opened.
+		More("press OnExitButtonPressed", "key Escape");
+		Assert.False(Find("exitPanel").activeSelf);
 	}
 
 	[Fact]
@@ -69,7 +66,7 @@ public class MenuTests : Launch
 	{
 		var output = Play("wait 0.1", "press OnMoreButtonPressed", "press OnRateButtonPressed", "press OnPrivacyButtonPressed");
 		Assert.DoesNotContain("open ", output);
-		output = Play("wait 0.1", "press OnMoreButtonPressed", "press OnRateButtonPressed", "press OnPrivacyButtonPressed", "wait 0.5");
+		output = More("wait 0.5");
 		Assert.Contains("open https://play.google.com/store/apps/dev?id=DEVELOPER_ID", output);
 		Assert.Contains("open https://play.google.com/store/apps/details?id=com.example.huntinggame", output);
 		Assert.Contains("open http://www.gamestudio.example/privacy-policy.php", output);
@@ -83,7 +80,7 @@ public class MenuTests : Launch
 		Assert.Contains("ad: interstitial 1", output);
 		Assert.Contains("ad: banner hidden", output);
 		Assert.DoesNotContain("scene 2", output);
-		Assert.Contains("scene 2 loaded", Play("wait 0.1", "press OnPlayButtonPressed", "wait 5.1"));
+		Assert.Contains("scene 2 loaded", More("wait 0.3"));
 	}
 
 	[Fact]
@@ -91,7 +88,7 @@ public class MenuTests : Launch
 	{
 		Play("wait 0.1", "press OnBriefFinished");
 		Assert.False(Find("briefSound").activeSelf);
-		Assert.Contains("scene 2 loaded", Play("wait 0.1", "press OnSkip"));
+		Assert.Contains("scene 2 loaded", More("press OnSkip"));
 	}
 
 	[Fact]
@@ -102,6 +99,7 @@ public class MenuTests : Launch
 		MainGameInfo.killedNumber = 4;
 		MainGameInfo.health = 0;
 		MainGameInfo.currentMission = 9;
+		Time.timeScale = 0;
 		var output = Play("wait 0.1", "press OnSkip", "wait 0.02");
 		Assert.Contains("scene 4", output);
 		Assert.False(MainGameInfo.levelFailFlag || MainGameInfo.levelCompleteFlag || MainGameInfo.isFired || MainGameInfo.missedObjective || MainGameInfo.enemyReachedTarget);

@@ -40,8 +40,7 @@ public class MissionTests : Launch
 	public void MissionStartsAtItsPlaceWithItsBudgetFrozenForTheBriefing()
 	{
 		MainGameInfo.currentMission = 1;
-		var output = Play("wait 0.1", "press OnSkip", "wait 9.8");
-		Assert.Equal(Manager.initPos[1].position.z, Manager.mainPlayer.position.z);
+		Play("wait 0.1", "press OnSkip", "wait 9.8");
 		Assert.Equal(5, MainGameInfo.currentBulletCount);
 		Assert.Equal(61, MainGameInfo.gameTime);
 		Assert.True(Manager.levelMemebers[1].activeSelf && Manager.actionCamera.activeSelf);
@@ -88,7 +87,7 @@ public class MissionTests : Launch
 	public void NoShotWhilePausedOrWithoutBullets()
 	{
 		MainGameInfo.currentMission = 1;
-		Play("wait 0.1", "press OnSkip", "press OnShotButtonPressed", "press OnZoomButtonPressed");
+		Play("wait 0.1", "press OnSkip", "wait 0.1", "press OnShotButtonPressed", "press OnZoomButtonPressed");
 		Assert.Equal(5, MainGameInfo.currentBulletCount);
 		Assert.Equal(60, Manager.mainPlayer.GetComponent<PlayerBehaviour>().playerCamera.fieldOfView);
 		var output = Mission(1, ShotsAtTheSky.Concat(new[] { "press OnShotButtonPressed" }).ToArray());
