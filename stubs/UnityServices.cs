@@ -158,6 +158,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
 		{
 			hitInfo = new RaycastHit { distance = maxDistance };
+			var o = origin.N;
 			var d = System.Numerics.Vector3.Normalize(direction.N);
 			foreach (var box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>()).Where(b => b.enabled))
 			{
@@ -166,7 +167,7 @@ namespace UnityEngine
 				float near = 0, far = hitInfo.distance;
 				for (int i = 0; i < 3; i++)
 				{
-					float t1 = (c[i] - half[i] - origin.N[i]) / d[i], t2 = (c[i] + half[i] - origin.N[i]) / d[i];
+					float t1 = (c[i] - half[i] - o[i]) / d[i], t2 = (c[i] + half[i] - o[i]) / d[i];
 					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
