@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GlobalInfo;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,7 +38,7 @@ public static class Program
 					foreach (var behaviour in Engine.Live().ToList())
 					{
 						var method = behaviour.GetType().GetMethod(words[1]);
-						method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, new object[method.GetParameters().Length], null);
+						if (method != null) Engine.Invoke(method, behaviour, new object[method.GetParameters().Length]);
 					}
 					Engine.Frame();
 					break;

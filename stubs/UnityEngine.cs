@@ -237,7 +237,7 @@ namespace UnityEngine
 			if (info != null) Invoke(info, behaviour, null);
 		}
 
-		internal static void Invoke(MethodInfo method, object target, object[] args) => method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+		public static void Invoke(MethodInfo method, object target, object[] args) => method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 
 		public static void Frame()
 		{
