@@ -20,6 +20,11 @@ bool missionSuccess = false;
 int level_Enemy_Count = 5;
 
 /// <summary>
+/// Seconds the running mission started with; the time bar drains over them.
+/// </summary>
+float missionTime;
+
+/// <summary>
 /// Set once the briefing ends, by timeout or skip; Escape pause is ignored until then.
 /// </summary>
 bool briefFinishedFlag = false;
@@ -178,6 +183,7 @@ void Awake()
 		default:
 			break;
 	}
+	missionTime = MainGameInfo.gameTime;
 	
 	// Gameplay stays frozen until the briefing finishes or is skipped.
 	MainGameInfo.pauseFlag=true;
@@ -262,9 +268,8 @@ void Update()
 	// health runs 0 to 100; dividing by 100 maps it to the 0..1 fill range.
 	healthSlider.fillAmount = MainGameInfo.health/100;
 	
-	// Removes this frame's share of the remaining time, so the bar drains toward empty as time
-	// runs out.
-	fillAmount.fillAmount-=Time.deltaTime/MainGameInfo.gameTime;
+	// Removes this frame's share of the mission's full time, so the bar empties as time runs out.
+	fillAmount.fillAmount-=Time.deltaTime/missionTime;
 }
 
 void OnTriggerEnter(Collider col)
@@ -530,7 +535,8 @@ public void OnPauseButtonPressed()
 IEnumerator ActionDelay(float val)
 {
 	yield return new WaitForSeconds(val);
-	Time.timeScale = 0.0f;
+	// A resume within the delay has already restarted time.
+	if(MainGameInfo.pauseFlag) Time.timeScale = 0.0f;
 }
 
 public void OnResumeButtonPressed()
@@ -547,7 +553,8 @@ public void OnResumeButtonPressed()
 IEnumerator ReverseActionDelay(float val)
 {
 	yield return new WaitForSeconds(val);
-	pausePanel.SetActive(false);
+	// A pause within the delay keeps its panel.
+	if(!MainGameInfo.pauseFlag) pausePanel.SetActive(false);
 }
 
 public void OnMainMenuButtonPressed()

@@ -32,11 +32,11 @@ void Update()
 {
 	
 	if(GlobalInfo.MainGameInfo.pauseFlag)
-	{  audioSource.enabled=false;
+	{  if(audioSource!=null) audioSource.enabled=false;
 		navAgent.speed=0;
 	  return;
 	}
-	else if(audioSource.enabled==false)
+	else if(audioSource!=null && audioSource.enabled==false)
 		   audioSource.enabled=true;
 	
 	navAgent.speed=30;

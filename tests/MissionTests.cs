@@ -62,6 +62,8 @@ public class MissionTests : Launch
 		Assert.Equal("59", Manager.gameTime.text);
 		Assert.Equal(1, Manager.healthSlider.fillAmount);
 		Assert.InRange(Manager.fillAmount.fillAmount, 0.9f, 0.99f);
+		More("wait 40");
+		Assert.Equal(MainGameInfo.gameTime / 61, Manager.fillAmount.fillAmount, 2);
 		var view = Manager.mainPlayer.GetComponent<PlayerBehaviour>().playerCamera.transform.forward;
 		Assert.Equal(Math.Sin(10 * Math.PI / 180) * Math.Cos(5 * Math.PI / 180), view.x, 3);
 		Assert.Equal(Math.Sin(5 * Math.PI / 180), view.y, 3);
@@ -151,8 +153,12 @@ public class MissionTests : Launch
 		Assert.Equal(200, vehicle.transform.position.magnitude, 1);
 		More("wait 3");
 		Assert.Equal(250, vehicle.transform.position.magnitude, 1);
-		Mission(2, "wait 1", "press OnPauseButtonPressed");
+		Mission(2, "wait 1");
 		vehicle = Members<MilitaryVehicleBehaviour>(2)[0];
+		var silent = new GameObject("silent vehicle").AddComponent<MilitaryVehicleBehaviour>();
+		silent.gameObject.AddComponent<NavMeshAgent>();
+		(silent.waypoints, silent.wheels, silent.target) = (vehicle.waypoints, vehicle.wheels, vehicle.target);
+		More("wait 1", "press OnPauseButtonPressed");
 		var at = vehicle.transform.position.magnitude;
 		More("wait 1");
 		Assert.Equal(at, vehicle.transform.position.magnitude);
@@ -229,6 +235,10 @@ public class MissionTests : Launch
 		Assert.True(Manager.pausePanel.activeSelf && MainGameInfo.pauseFlag);
 		More("key Escape");
 		Assert.False(MainGameInfo.pauseFlag);
+		More("wait 0.6");
+		Assert.Equal(1, Time.timeScale);
+		More("key Escape", "wait 0.6", "key Escape", "key Escape", "wait 0.6");
+		Assert.True(Manager.pausePanel.activeSelf && MainGameInfo.pauseFlag);
 		MainGameInfo.currentMission = 1;
 		Play("wait 0.1", "press OnSkip", "wait 1", "key Escape");
 		Assert.False(Manager.pausePanel.activeSelf);
