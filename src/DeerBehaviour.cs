@@ -88,7 +88,7 @@ public class DeerBehaviour : MonoBehaviour {
 		case DeerType.patrol:
 			// The target is flattened to the deer's own height, so turning and the distance check
 			// ignore height differences.
-			Vector3 lookAtPosition = new Vector3(targetPos.x, this.transform.position.y, targetPos.z);;
+			Vector3 lookAtPosition = new Vector3(targetPos.x, this.transform.position.y, targetPos.z);
 			this.transform.rotation = Quaternion.Slerp(this.transform.rotation, Quaternion.LookRotation(lookAtPosition - this.transform.position), Time.deltaTime * speed);
 
 			if(idlePeriod == false)
@@ -137,7 +137,7 @@ public class DeerBehaviour : MonoBehaviour {
 					fired = true;
 					animator.SetTrigger("RunFlag");
 				}
-				Vector3 lookPosition = new Vector3(targetPos.x, this.transform.position.y, targetPos.z);;
+				Vector3 lookPosition = new Vector3(targetPos.x, this.transform.position.y, targetPos.z);
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, Quaternion.LookRotation(lookPosition - this.transform.position), Time.deltaTime * speed);
 
 				// Fleeing moves at three times the patrol speed.

@@ -568,9 +568,8 @@ IEnumerator MainMenuDelay()
 	// Time must run again before WaitForSeconds, or the coroutine would never resume.
 	Time.timeScale = 1.0f;
 	yield return new WaitForSeconds(0.5f);
-	int temp = PlayerPrefs.GetInt("MaxLevels");
 			// Stores the highest reached mission index as the unlock level; it never lowers.
-			if(MainGameInfo.currentMission>temp) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
+			if(MainGameInfo.currentMission>PlayerPrefs.GetInt("MaxLevels")) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
 	Application.LoadLevel(1);
 	ConsoliAds.Instance.ShowAd(0);
 }
@@ -585,8 +584,7 @@ public void OnNextButtonPressed()
 IEnumerator NextDelay()
 {
 	yield return new WaitForSeconds(0.5f);
-	int temp = PlayerPrefs.GetInt("MaxLevels");
-			if(MainGameInfo.currentMission>temp) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
+			if(MainGameInfo.currentMission>PlayerPrefs.GetInt("MaxLevels")) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
 		Application.LoadLevel(3);
 }
 
@@ -600,8 +598,7 @@ public void OnReplayButtonPressed()
 IEnumerator ReplayDelay()
 {
 	yield return new WaitForSeconds(0.5f);
-	int temp = PlayerPrefs.GetInt("MaxLevels");
-			if(MainGameInfo.currentMission>temp) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
+			if(MainGameInfo.currentMission>PlayerPrefs.GetInt("MaxLevels")) PlayerPrefs.SetInt("MaxLevels",MainGameInfo.currentMission); 
 	// A cleared mission already advanced currentMission, so it is stepped back to replay the same
 	// one.
 	if(missionSuccess)
