@@ -9,7 +9,7 @@ public class WolfBehaviour : MonoBehaviour {
 bool isAlive = true;
 
 public float speed=1.5f;
-bool runninFlag;
+bool runningFlag;
 bool attackFlag;
 public AudioClip deathClip;
 Vector3 targetPos;
@@ -30,13 +30,13 @@ void Start()
 void Update()
 {
 	// isFired starts the run; the wolf never returns to idle afterwards.
-	if(GlobalInfo.MainGameInfo.isFired && isAlive && !runninFlag && !attackFlag)
+	if(GlobalInfo.MainGameInfo.isFired && isAlive && !runningFlag && !attackFlag)
 	{
-		runninFlag=true;
+		runningFlag=true;
 		animator.SetTrigger("RunFlag");
 	}
 	
-	if(isAlive && runninFlag && !attackFlag)
+	if(isAlive && runningFlag && !attackFlag)
 	{
 	// Flattens the target to the wolf's height so it turns only around the vertical axis.
 	Vector3 targPos =new Vector3(targetPos.x,transform.position.y,targetPos.z);
@@ -52,7 +52,7 @@ void Update()
 			// wolf then stops to attack.
 			if(currentWaypointIndex>=waypoints.Length)
 			{
-				runninFlag=false;
+				runningFlag=false;
 				attackFlag=true;
 				currentWaypointIndex=0;
 				animator.SetTrigger("ReachFlag");
