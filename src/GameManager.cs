@@ -31,7 +31,7 @@ bool briefFinishedFlag = false;
 /// <summary>
 /// Set only by OnSkip so the timed briefing end does not redo the teardown.
 /// </summary>
-bool briefingFlag = false;
+bool briefSkippedFlag = false;
 
 public Transform[] initPos;
 
@@ -80,7 +80,7 @@ public AudioSource[] briefSounds;
 void Awake()
 {
 	briefFinishedFlag = false;
-	briefingFlag = false;
+	briefSkippedFlag = false;
 
 	// currentMission indexes initPos, levelMemebers, cameraBezier and missionBriefingPanels, so
 	// each array needs an entry per mission.
@@ -202,7 +202,7 @@ IEnumerator MissionBriefing()
 	myTouchController.gameObject.SetActive(false);	
 	yield return new WaitForSeconds(10.0f);
 	briefFinishedFlag = true;
-	if(!briefingFlag)
+	if(!briefSkippedFlag)
 	{
 		cameraBezier[MainGameInfo.currentMission].SetActive(false);
 		missionBriefingPanels[MainGameInfo.currentMission].SetActive(false);
@@ -642,10 +642,10 @@ IEnumerator BulletAction()
 public void OnSkip()
 {
 	briefFinishedFlag = true;
-	// StopCoroutine with a new enumerator does not stop the running briefing; briefingFlag is what
+	// StopCoroutine with a new enumerator does not stop the running briefing; briefSkippedFlag is what
 	// keeps its timed end from repeating this teardown.
 	StopCoroutine(MissionBriefing());
-	briefingFlag = true;
+	briefSkippedFlag = true;
 	cameraBezier[MainGameInfo.currentMission].SetActive(false);
 	missionBriefingPanels[MainGameInfo.currentMission].SetActive(false);
 	MainGameInfo.pauseFlag = false;
