@@ -642,8 +642,8 @@ IEnumerator BulletAction()
 public void OnSkip()
 {
 	briefFinishedFlag = true;
-	// StopCoroutine with a new enumerator does not stop the running briefing; briefSkippedFlag is what
-	// keeps its timed end from repeating this teardown.
+	// StopCoroutine with a new enumerator does not stop the running briefing; briefSkippedFlag is
+	// what keeps its timed end from repeating this teardown.
 	StopCoroutine(MissionBriefing());
 	briefSkippedFlag = true;
 	cameraBezier[MainGameInfo.currentMission].SetActive(false);
